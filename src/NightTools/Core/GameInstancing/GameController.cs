@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace NightTools.Core.GameInstancing
+{
+    public class GameController : MonoBehaviour
+    {
+    }
+}

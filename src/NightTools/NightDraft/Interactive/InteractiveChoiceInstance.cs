@@ -1,0 +1,17 @@
+namespace NightTools.NightDraft.Interactive
+{
+    public class InteractiveChoiceInstance
+    {
+        public bool wasSelected;
+        public int selectedIndex = -1;
+
+        public void Select(int index)
+        {
+            if (!this.wasSelected)
+            {
+                this.selectedIndex = index;
+                this.wasSelected = true;
+            }
+        }
+    }
+}

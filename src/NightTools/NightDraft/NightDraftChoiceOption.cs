@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftChoiceOption : NightDraftNode
+    {
+        public string choiceTextID;
+    }
+}

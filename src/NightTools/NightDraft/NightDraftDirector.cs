@@ -1,0 +1,6 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftDirector
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftEndpoint : NightDraftNode
+    {
+        public string name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftGoTo : NightDraftNode
+    {
+        public string tag;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftLine : NightDraftNode
+    {
+        public NightDraftLineData line;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftLineData
+    {
+        public string character, text;
+    }
+}

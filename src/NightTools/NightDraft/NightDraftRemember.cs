@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftRemember : NightDraftNode
+    {
+        public NightDraftVariableReference variableReference;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftStageDirection : NightDraftNode
+    {
+        public string stageDirection;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftVariableReference
+    {
+        public string bankID, variableID, text;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NightTools.NightDraft
+{
+    public class NightDraftWait : NightDraftNode
+    {
+        public float waitTime;
+    }
+}

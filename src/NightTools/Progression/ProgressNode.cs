@@ -1,0 +1,12 @@
+namespace NightTools.Progression
+{
+    public class ProgressNode
+    {
+        public string id;
+
+        public ProgressNode(string id)
+        {
+            this.id = id;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace NightTools.Save
+{
+    public delegate void SaveCallback<T>(T data);
+}

@@ -1,0 +1,7 @@
+namespace NightTools.Variables
+{
+    public class BooleanGameVariable
+    {
+        public string name;
+    }
+}

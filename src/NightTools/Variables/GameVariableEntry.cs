@@ -1,0 +1,8 @@
+namespace NightTools.Variables
+{
+    public class GameVariableEntry
+    {
+        public string id;
+        public string name;
+    }
+}
