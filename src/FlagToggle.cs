@@ -7,6 +7,10 @@ public class FlagToggle : MonoBehaviour {
 	[GlobalVariableBool]
 	public string flag = string.Empty;
 
+	void Awake () {
+		GetComponent<Toggle> ().onValueChanged.AddListener (OnToggle);
+	}
+
 	void OnEnable () {
 		// Reads on every enable so the toggle reflects flag changes made while hidden.
 		GetComponent<Toggle> ().isOn = GlobalVariableManager.main.GetFlag (flag);

@@ -658,7 +658,7 @@ public static class StaticScriptCommands
 
     private static Animator GetAnimatorFromCharacterID(string characterID)
     {
-        return null;
+        return SpeakerFinder.main.FindSpeaker(characterID).GetComponent<Animator>();
     }
 
     [NodeWidth(240)]

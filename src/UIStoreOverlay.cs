@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 using VelveZo.InAppPurchases;
-using VelveZo.Core.GameInstancing;
+using NightTools.Core.GameInstancing;
 
 using Ralrania.PlayFabInterface;
 

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 
 using DG.Tweening;
 
-using VelveZo.Core.GameInstancing;
+using NightTools.Core.GameInstancing;
 
 using Ralrania.DataInterface;
 
@@ -113,6 +113,9 @@ public class UISynopsisOverlay : UIOverlayMenu
 		DefaultImage.gameObject.SetActive(true);
 		
 		LoadingSpinnner.Hide();
+		
+		CloseButton.onClick.AddListener(CloseButtonPressed);
+		ScrimButton.onClick.AddListener(CloseButtonPressed);
 	}
 	
 	public override void ShowMenu(Action onShowCompleteCallback = null)

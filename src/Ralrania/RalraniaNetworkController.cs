@@ -64,8 +64,7 @@ namespace Ralrania
 
         private void Update()
         {
-            // The timer advances by a fixed 1 per Update, whatever the frame time.
-            this._timer.Tick(1f);
+            this._timer.Tick(Time.deltaTime);
 
             // The flag stops a second request from starting while one is still pending; Reset
             // clears it.
