@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ComingSoonBannerInfo
+{
+    public string Title;
+    public string Message;
+}

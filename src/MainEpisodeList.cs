@@ -1,0 +1,39 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using NightTools.Core;
+using NightTools.AssetBundleManagement;
+
+public static class MainEpisodeList
+{
+    public static RalraniaEpisodeList Latest;
+
+    public static void Request(Action<RalraniaEpisodeList> onComplete, Action<float> onProgress)
+    {
+        AsyncHelper.StartCoroutine(Download(onComplete, onProgress));
+    }
+
+    static IEnumerator Download(Action<RalraniaEpisodeList> onComplete, Action<float> onProgress)
+    {
+        var www = new WWW(AssetBundleManifestSingleton.instance.OdrUrl + "episodelist");
+        // Reported at least once, also when the answer is already there.
+        while (true)
+        {
+            onProgress(www.progress);
+            if (www.isDone)
+            {
+                break;
+            }
+            yield return null;
+        }
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError("Episode list: " + www.error);
+            ConnectionError.Show();
+            yield break;
+        }
+        Latest = JsonUtility.FromJson<RalraniaEpisodeList>(www.text);
+        www.Dispose();
+        onComplete(Latest);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GlowingObject : MonoBehaviour
+{
+    public float intensity = 1f;
+}

@@ -1,0 +1,4 @@
+public class JournalCamera : CameraSingleton<JournalCamera>
+{
+    public JournalTransitionMask TransitionMask;
+}

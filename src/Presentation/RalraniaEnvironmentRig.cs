@@ -1,0 +1,4 @@
+public class RalraniaEnvironmentRig : CameraSingleton<RalraniaEnvironmentRig>
+{
+    public EnvironmentHintMessage HintMessage;
+}

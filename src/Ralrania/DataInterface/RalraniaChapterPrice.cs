@@ -1,0 +1,10 @@
+using System;
+
+namespace Ralrania.DataInterface
+{
+    [Serializable]
+    public class RalraniaChapterPrice
+    {
+        public uint FirstPlayTicketPrice;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ralrania.Purchasing
+{
+    public class TicketRechargeInfo
+    {
+        public int SecondsToRecharge;
+    }
+}

@@ -1,0 +1,4 @@
+public class RalraniaAudioManager
+{
+    public bool SceneEffectsEnabled { get; set; }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UILoadingSpinner : MonoBehaviour
+{
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,8 @@
+namespace VelveZo.InAppPurchases
+{
+    public class ProductInfo
+    {
+        public string productID;
+        public string title;
+    }
+}
