@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using NightTools.AssetBundleManagement;
+using NightTools.Core.GameInstancing;
+using NightTools.NightDraft;
+using NightTools.Progression;
+using Ralrania;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// What the game's saved boot scene, prefabs and chapter scenes would hold, built with the Unity stand-in's
+/// scene-data calls. The tests build their scenes through it too.
+/// </summary>
+public static class BootScene
+{
+    public static RalraniaGameController Build(string odrUrl)
+    {
+        AssetBundleManifestSingleton.instance.OdrUrl = odrUrl.EndsWith("/") ? odrUrl : odrUrl + "/";
+        RegisterResources();
+
+        var controller = Host.Create<RalraniaGameController>("GameManager");
+        controller.gameObject.AddComponent<GameManager>();
+        // In the store prefab the item list sits inside the standard (no season pass) contents.
+        var store = controller.MainMenuPrefab.StoreOverlayPrefab;
+        store.StoreItemParent.SetParent(store.StandardWindowContents, false);
+
+        var network = new GameObject("NetworkController");
+        network.SetActive(false);
+        SetField(network.AddComponent<RalraniaNetworkController>(), "_networkReachabilityInterval", 5f);
+        network.SetActive(true);
+        return controller;
+    }
+
+    /// <summary>
+    /// The prefabs and scenes that the code loads by name.
+    /// </summary>
+    public static void RegisterResources()
+    {
+        Resources.Register("PanelCamera", Host.CreatePrefab<RalraniaPanelCamera>("PanelCamera").gameObject);
+        Resources.Register("Achievement UI Canvas", Host.CreatePrefab<RalraniaAchievementMessage>("Achievement UI Canvas").gameObject);
+        var bust = Host.CreatePrefab<RalraniaCharacterShot>("527758623");
+        bust.gameObject.AddComponent<Animator>();
+        Resources.Register("527758623", bust.gameObject);
+        var titleCard = Host.CreatePrefab<TitleCard>("TitleCard");
+        titleCard.gameObject.AddComponent<RalraniaShot>();
+        titleCard.gameObject.AddComponent<Animator>();
+        Resources.Register("TitleCard", titleCard.gameObject);
+        SceneManager.Register("JournalScene", () => Host.Create<JournalCamera>("JournalCamera"));
+        foreach (var chapter in Enum.GetNames(typeof(AssetBundles)).Where(name => Regex.IsMatch(name, @"^e\dc\d$")))
+        {
+            SceneManager.Register(chapter, () => BuildChapterScene(chapter == "e1c1" ? FirstChapterDraft() : ShortDraft(chapter)));
+        }
+    }
+
+    static void BuildChapterScene(NightDraft draft)
+    {
+        Host.Create<RalraniaShot>("Shot");
+        Host.Create<ProgressBehaviour>("Progress");
+        Host.Create<RalraniaNightDraftPlayerBehaviour>("Draft").draft = draft;
+    }
+
+    static NightDraft FirstChapterDraft()
+    {
+        return new NightDraft
+        {
+            name = "e1c1",
+            nodes =
+            {
+                new NightDraftLine { line = new NightDraftLineData { character = "Guide", text = "The tomb is open." } },
+                new NightDraftLine { line = new NightDraftLineData { character = "Guide", text = "Stay close to me." } },
+                new NightDraftLine { line = new NightDraftLineData { character = "Stranger", text = "Who goes there?" } },
+                new NightDraftChoice
+                {
+                    description = "Answer the stranger",
+                    choices =
+                    {
+                        new NightDraftChoiceOption { choiceTextID = "Tell the truth" },
+                        new NightDraftChoiceOption { choiceTextID = "Run" },
+                    },
+                },
+                new NightDraftEndpoint { name = "exit" },
+            },
+        };
+    }
+
+    static NightDraft ShortDraft(string chapter)
+    {
+        return new NightDraft
+        {
+            name = chapter,
+            nodes =
+            {
+                new NightDraftLine { line = new NightDraftLineData { character = "Guide", text = "This chapter is a placeholder." } },
+                new NightDraftEndpoint { name = "exit" },
+            },
+        };
+    }
+
+    public static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
