@@ -9,6 +9,7 @@ using NightTools.Progression;
 using Ralrania;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// What the game's saved boot scene, prefabs and chapter scenes would hold, built with the Unity stand-in's
@@ -31,6 +32,15 @@ public static class BootScene
         network.SetActive(false);
         SetField(network.AddComponent<RalraniaNetworkController>(), "_networkReachabilityInterval", 5f);
         network.SetActive(true);
+
+        // The date check asks the bundle server for its Date header instead of outside hosts.
+        var dateCheck = Host.Create<IncorrectDateTest>("DateCheck");
+        dateCheck.urls = new[] { AssetBundleManifestSingleton.instance.OdrUrl };
+        AddText(dateCheck.CorrectDateMessage, "The device date is correct.");
+        dateCheck.CorrectDateMessage.SetActive(false);
+        AddText(dateCheck.IncorrectDateMessage, "The device date is wrong: set it to buy tickets.");
+        dateCheck.TimeDifferenceMessageText.text = "Device time {0}, server time {1}";
+        dateCheck.TimeDifferenceMessageText.transform.SetParent(dateCheck.IncorrectDateMessage.transform, false);
         return controller;
     }
 
@@ -97,6 +107,14 @@ public static class BootScene
                 new NightDraftEndpoint { name = "exit" },
             },
         };
+    }
+
+    static Text AddText(GameObject parent, string text)
+    {
+        var label = new GameObject("Text").AddComponent<Text>();
+        label.text = text;
+        label.transform.SetParent(parent.transform, false);
+        return label;
     }
 
     public static void SetField(object target, string field, object value)
