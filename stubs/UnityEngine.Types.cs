@@ -169,7 +169,7 @@ namespace UnityEngine
 				try
 				{
 					var r = await http.GetAsync(url);
-					foreach (var h in r.Headers.Concat(r.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					foreach (var h in r.Headers.NonValidated.Concat(r.Content.Headers.NonValidated)) responseHeaders[h.Key.ToUpperInvariant()] = h.Value.ToString();
 					bytes = await r.Content.ReadAsByteArrayAsync();
 					if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
 				}
