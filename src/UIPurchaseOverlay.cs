@@ -25,7 +25,7 @@ public class UIPurchaseOverlay : UIOverlayMenu
 	
 	public void PurchaseSuccessful(TicketCurrencyAmount ticketAmount)
 	{
-		MessageText.text = "Purchase complete: " + (ticketAmount == TicketCurrencyAmount.seasonOnePass ? "Season One Pass" : (int)ticketAmount + " tickets");
+		MessageText.text = "Purchase complete: " + (ticketAmount == TicketCurrencyAmount.seasonOnePass ? "Season One Pass" : (int)ticketAmount + (ticketAmount == TicketCurrencyAmount.tickets1 ? " ticket" : " tickets"));
 		// Closes itself after a moment (the store closes with it), so the close button goes away.
 		CloseButton.gameObject.SetActive(false);
 		StartCoroutine(CloseAfter(1.5f));
