@@ -24,9 +24,10 @@ public static class BootScene
 
         var controller = Host.Create<RalraniaGameController>("GameManager");
         controller.gameObject.AddComponent<GameManager>();
-        // In the store prefab the item list sits inside the standard (no season pass) contents.
+        // In the store prefab the item list sits inside the standard (no season pass) contents, the countdown text in its panel.
         var store = controller.MainMenuPrefab.StoreOverlayPrefab;
         store.StoreItemParent.SetParent(store.StandardWindowContents, false);
+        store.FreeTicketText.transform.SetParent(store.FreeTicketParent, false);
 
         var network = new GameObject("NetworkController");
         network.SetActive(false);
@@ -49,7 +50,9 @@ public static class BootScene
     /// </summary>
     public static void RegisterResources()
     {
-        Resources.Register("PanelCamera", Host.CreatePrefab<RalraniaPanelCamera>("PanelCamera").gameObject);
+        var panelCamera = Host.CreatePrefab<RalraniaPanelCamera>("PanelCamera").gameObject;
+        panelCamera.tag = "PanelCamera";
+        Resources.Register("PanelCamera", panelCamera);
         Resources.Register("Achievement UI Canvas", Host.CreatePrefab<RalraniaAchievementMessage>("Achievement UI Canvas").gameObject);
         var bust = Host.CreatePrefab<RalraniaCharacterShot>("527758623");
         bust.gameObject.AddComponent<Animator>();
