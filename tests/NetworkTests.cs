@@ -6,7 +6,6 @@ using Xunit;
 
 public class NetworkTests
 {
-    const string Key = "QuataNoTheMummyDarkUniverseStories";
 
     // Serves /late with a Date an hour behind and anything else with a Date lacking GMT; prints its port.
     const string DateServer = @"import http.server as h, time
@@ -27,8 +26,9 @@ v.serve_forever()";
         Scene.Boot();
         var network = RalraniaNetworkController.instance;
         var file = Path.Combine(BundleServer.Dir, "network_availability.txt");
+        var key = File.ReadAllText(file);
         Assert.True(Scene.Until(() => network.isNetworkReachable));
-        File.WriteAllText(file, Key + "\n");
+        File.WriteAllText(file, key + "\n");
         try
         {
             Assert.True(Scene.Until(() => !network.isNetworkReachable));
@@ -36,7 +36,7 @@ v.serve_forever()";
         }
         finally
         {
-            File.WriteAllText(file, Key);
+            File.WriteAllText(file, key);
         }
     }
 
