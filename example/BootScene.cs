@@ -24,6 +24,12 @@ public static class BootScene
 
         var controller = Host.Create<RalraniaGameController>("GameManager");
         controller.gameObject.AddComponent<GameManager>();
+        // In the menu prefab all that the episode list fills, and the header, sits under MainParent: only the bar shows until the list arrives.
+        var menu = controller.MainMenuPrefab;
+        foreach (Component part in new Component[] { menu.EpisodeParent, menu.NextChapterSelector, menu.LockedChapterArea, menu.ComingSoonBannerPrototype, menu.SettingsButton, menu.TicketCounter })
+        {
+            part.transform.SetParent(menu.MainParent, false);
+        }
         // In the store prefab the item list sits inside the standard (no season pass) contents, the countdown text in its panel.
         var store = controller.MainMenuPrefab.StoreOverlayPrefab;
         store.StoreItemParent.SetParent(store.StandardWindowContents, false);

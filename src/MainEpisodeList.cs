@@ -16,16 +16,16 @@ public static class MainEpisodeList
     static IEnumerator Download(Action<RalraniaEpisodeList> onComplete, Action<float> onProgress)
     {
         var www = new WWW(AssetBundleManifestSingleton.instance.OdrUrl + "episodelist");
-        // Reported at least once, also when the answer is already there.
-        while (true)
+        // Reported once some has arrived, and when the answer is there: the first report ends the menu's waiting sweep.
+        while (!www.isDone)
         {
-            onProgress(www.progress);
-            if (www.isDone)
+            if (www.progress > 0)
             {
-                break;
+                onProgress(www.progress);
             }
             yield return null;
         }
+        onProgress(www.progress);
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.LogError("Episode list: " + www.error);

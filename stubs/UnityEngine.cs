@@ -472,7 +472,7 @@ namespace UnityEngine
 				}
 		}
 
-		// Text dump of the active UI; numbers the buttons and toggles for Tap.
+		// Text dump of the active UI (texts, bars, buttons and toggles); numbers the buttons and toggles for Tap.
 		public static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -483,7 +483,9 @@ namespace UnityEngine
 					var t = c as Text;
 					var s = c as Selectable;
 					var tg = c as Toggle;
+					var bar = c as Slider;
 					if (t != null && t.enabled) sb.AppendLine(t.text);
+					else if (bar != null && bar.enabled) sb.AppendLine(g.name + " [" + new string('=', (int)Math.Round(bar.value * 10)).PadRight(10) + "]");
 					else if (s != null && s.enabled && (s is Button || tg != null))
 					{
 						shown.Add(s);

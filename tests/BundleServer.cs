@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -64,6 +66,40 @@ public static class BundleServer
             }
         }
         throw new InvalidOperationException("bundle server did not start");
+    }
+
+    /// <summary>
+    /// A second server over the same files on its own port that holds the episode list until `release` is set.
+    /// </summary>
+    public static string StartSlow(ManualResetEventSlim release)
+    {
+        Start();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var client = listener.AcceptTcpClient();
+                Task.Run(() =>
+                {
+                    using (client)
+                    {
+                        var stream = client.GetStream();
+                        var path = new StreamReader(stream).ReadLine().Split(' ')[1].TrimStart('/');
+                        if (path == "episodelist")
+                        {
+                            release.Wait();
+                        }
+                        var body = File.ReadAllBytes(Path.Combine(Dir, path));
+                        var head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                        stream.Write(head, 0, head.Length);
+                        stream.Write(body, 0, body.Length);
+                    }
+                });
+            }
+        });
+        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
     }
 
     public static void Stop()

@@ -58,18 +58,25 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void BarBouncesUntilTheFirstProgressReport()
+    public void BarSweepsAloneUntilTheListArrives()
     {
         Scene.Clear();
-        var menu = Object.Instantiate(Host.CreatePrefab<RalraniaMainMenu>("Menu"));
-        var bar = menu.EpisodeListProgress;
+        var release = new System.Threading.ManualResetEventSlim();
+        BootScene.Build(BundleServer.StartSlow(release));
         Scene.Run(0.6f);
+        var bar = Object.FindObjectOfType<RalraniaMainMenu>().EpisodeListProgress;
         Assert.Equal(Slider.Direction.RightToLeft, bar.direction);
         Assert.InRange(bar.value, 0.3f, 0.7f);
-        menu.SetEpisodeListDownloadProgress(0.25f);
-        Scene.Run(1f);
-        Assert.Equal(0.25f, bar.value);
+        Scene.Run(0.4f);
         Assert.Equal(Slider.Direction.LeftToRight, bar.direction);
+        Assert.InRange(bar.value, 0.3f, 0.7f);
+        Assert.DoesNotContain("Button", Host.Screen());
+        Assert.DoesNotContain("Tickets", Host.Screen());
+        release.Set();
+        Assert.True(Scene.Until(() => Host.Screen().Contains("Next: The Tomb")));
+        Assert.Equal(1f, bar.value);
+        Assert.Equal(Slider.Direction.LeftToRight, bar.direction);
+        Assert.False(bar.gameObject.activeSelf);
     }
 
     [Fact]
