@@ -16,10 +16,6 @@ public class RalraniaGameInstance : GameInstance
 {
     public bool disableAutoSave;
     public string savedEnvironmentHint;
-    public Sprite background;
-    public string foregroundCharacter;
-    public bool showFog;
-    public bool journalTitleVariant;
     public Sprite bustBGImage;
     public bool bustShowFog;
     public RalraniaBustOverrides bustOverrides;
@@ -76,9 +72,10 @@ public class RalraniaGameInstance : GameInstance
         }
     }
 
+    /// <summary>The journal scene's page, or its title page, becomes the current shot.</summary>
     public void ShowJournalShot(bool titleVariant)
     {
-        this.journalTitleVariant = titleVariant;
+        this.shotManager.Show(titleVariant ? JournalCamera.Instance.TitlePage : JournalCamera.Instance.Page);
     }
 
     public IEnumerator LoadJournalScene()
@@ -91,17 +88,28 @@ public class RalraniaGameInstance : GameInstance
 
     public void SetBackgroundSprite(Sprite sprite, bool fade)
     {
-        this.background = sprite;
+        if (this.shotManager.currentShot)
+        {
+            this.shotManager.currentShot.Background.sprite = sprite;
+        }
     }
 
+    /// <summary>The character's speaker is drawn in front of the others; an unknown character changes nothing.</summary>
     public void SetForegroundCharacter(string characterID)
     {
-        this.foregroundCharacter = characterID;
+        var speaker = SpeakerFinder.main.Find(characterID);
+        if (speaker)
+        {
+            speaker.transform.SetAsLastSibling();
+        }
     }
 
     public void SetFogState(bool on)
     {
-        this.showFog = on;
+        if (this.shotManager.currentShot)
+        {
+            this.shotManager.currentShot.Fog.SetActive(on);
+        }
     }
 
     public void SetBustBackground(Sprite sprite, bool fade)

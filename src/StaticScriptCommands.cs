@@ -658,7 +658,8 @@ public static class StaticScriptCommands
 
     private static Animator GetAnimatorFromCharacterID(string characterID)
     {
-        return SpeakerFinder.main.FindSpeaker(characterID).GetComponent<Animator>();
+        Speaker speaker = SpeakerFinder.main.Find(characterID);
+        return speaker ? speaker.GetComponent<Animator>() : null;
     }
 
     [NodeWidth(240)]

@@ -98,6 +98,7 @@ namespace UnityEngine
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
 		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
+		public void SetAsLastSibling() { SetParent(par, false); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			var g = go;

@@ -1,3 +1,4 @@
+using System.Linq;
 using NightTools.CameraRig;
 using NightTools.NightScript;
 using UnityEngine;
@@ -43,7 +44,7 @@ public class PresentationCommandTests
         Play(Script()
             .Add(() => C.SetupShot(props))
             .Add(m => C.ShowCharacterBustShot(RalraniaShotTransitionType.Fade))
-            .Add(() => log += game.shotManager.currentShot.name + game.showFog + (game.background == props.background) + ";")
+            .Add(() => log += game.shotManager.currentShot.name + game.shotManager.currentShot.Fog.activeSelf + (game.shotManager.currentShot.Background.sprite == props.background) + ";")
             .Add(() => C.PlayStandardAnimation("Wave"))
             .Add(m => C.Wait(.1f))
             .Add(() => C.ShowEnvironment("Find the key"))
@@ -67,6 +68,39 @@ public class PresentationCommandTests
         Assert.False(JournalCamera.Instance.IsCameraEnabled);
         Assert.True(controller.achievementManager.IsUnlocked("e1c1_a1"));
         Assert.EndsWith("Episode 1, Chapter 1\nThe Tomb\ne1c1_a1\n", Host.Screen());
+    }
+
+    [Fact]
+    public void BackgroundFogJournalPageAndForegroundReachTheScene()
+    {
+        Chapter();
+        var game = RalraniaGameInstance.current;
+        var shot = game.shotManager.currentShot;
+        Sprite sky = new Sprite(), drawing = new Sprite();
+        var guide = Host.Create<Speaker>("Guide");
+        guide.character = "Guide";
+        Host.Create<Speaker>("Stranger").character = "Stranger";
+        var output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        Play(Script()
+            .Add(() => C.SetShotBackground(sky))
+            .Add(() => C.SetupShot(ScriptableObject.CreateInstance<RalraniaShotProperties>()))
+            .Add(m => C.ShowCharacterBustShot())
+            .Add(m => C.ShowJournalShot(drawing, false, true))
+            .Add(() => C.SetForegroundCharacter("Guide"))
+            .Add(() => C.SetForegroundCharacter("Nobody"))
+            .Add(m => C.AnimateCharacter("Nobody", "Face", "Smile")));
+        System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Same(sky, shot.Background.sprite);
+        Assert.False(game.shotManager.Get("527758623").Fog.activeSelf);
+        Assert.Same(JournalCamera.Instance.TitlePage, game.shotManager.currentShot);
+        Assert.Same(drawing, JournalCamera.Instance.TitlePage.Background.sprite);
+        Assert.Same(guide, Object.FindObjectsOfType<Speaker>().Last());
+        Assert.Null(GameObject.Find("Speaker Nobody"));
+        Assert.Contains("[Error] AnimateCharacter: Could not find character with ID: Nobody", output.ToString());
+        Play(Script().Add(m => C.ShowJournalShot(sky, false)));
+        Assert.Same(sky, JournalCamera.Instance.Page.Background.sprite);
+        Assert.Same(JournalCamera.Instance.Page, game.shotManager.currentShot);
     }
 
     [Fact]

@@ -11,6 +11,8 @@ public class RalraniaShot : MonoBehaviour
     public Text BubbleCharacter;
     public Text BubbleText;
     public Button BubbleButton;
+    public SpriteRenderer Background;
+    public GameObject Fog;
     private Action _onTap;
 
     public bool hasCurrentBubble
