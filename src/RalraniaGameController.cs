@@ -50,7 +50,7 @@ public class RalraniaGameController : GameController
         SetupMenu();
     }
 
-    // The progression, unlocks, achievements and global variables work on the save's own lists.
+    // The progression, unlocks, achievements and global variables work on the save's own lists; chapters play on its variables.
     private void Load()
     {
         saveData = File.Exists(SavePath) ? JsonUtility.FromJson<RalraniaMainSaveData>(File.ReadAllText(SavePath)) : new RalraniaMainSaveData();
@@ -92,7 +92,7 @@ public class RalraniaGameController : GameController
     public void StartChapter(RalraniaChapterPlayData playData)
     {
         _chapter = playData.chapterObject;
-        mainRalraniaInstance = new RalraniaGameInstance(_chapter, achievementManager);
+        mainRalraniaInstance = new RalraniaGameInstance(_chapter, achievementManager, saveData.variables);
         saveData.episodeInProgress = playData.episodeIndex;
         saveData.chapterInProgress = playData.chapterIndex;
         Save(null);
@@ -110,7 +110,10 @@ public class RalraniaGameController : GameController
         }
         progression.PassNode(_chapter.chapterNode);
         saveData.episodeInProgress = saveData.chapterInProgress = -1;
-        Save(null);
+        if (!mainRalraniaInstance.disableAutoSave)
+        {
+            Save(null);
+        }
         SceneManager.UnloadSceneAsync(_chapter.bundle.ToString());
         mainRalraniaInstance.End();
         mainRalraniaInstance = null;

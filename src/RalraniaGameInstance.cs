@@ -5,6 +5,7 @@ using NightTools.Core;
 using NightTools.Core.GameInstancing;
 using NightTools.NightDraft;
 using NightTools.NightDraft.Interactive;
+using NightTools.Variables;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -27,7 +28,8 @@ public class RalraniaGameInstance : GameInstance
     public RalraniaAchievementManager achievementsManager { get; private set; }
     public RalraniaShotManager shotManager { get; private set; }
 
-    public RalraniaGameInstance(RalraniaChapter chapter, RalraniaAchievementManager achievements)
+    public RalraniaGameInstance(RalraniaChapter chapter, RalraniaAchievementManager achievements, GameVariableStore variables)
+        : base(variables)
     {
         current = this;
         this.currentChapter = chapter;
@@ -166,9 +168,14 @@ public class RalraniaGameInstance : GameInstance
         }
     }
 
-    /// <summary>Shows the line in the current shot's bubble (the scene's first shot if none); onComplete runs on tap.</summary>
+    /// <summary>Shows the line in the current shot's bubble (the scene's first shot if none); onComplete runs on tap, or at once for a line without data.</summary>
     public void PlayLine(NightDraftLineData line, Action onComplete)
     {
+        if (line == null)
+        {
+            onComplete();
+            return;
+        }
         if (!this.shotManager.currentShot)
         {
             this.shotManager.Show(GameObject.FindObjectOfType<RalraniaShot>());

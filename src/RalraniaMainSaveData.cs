@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NightTools.Variables;
 
 /// <summary>
 /// Everything kept between runs; written as JSON by RalraniaGameController.Save.
@@ -14,4 +15,5 @@ public class RalraniaMainSaveData
     public int episodeInProgress = -1;
     public int chapterInProgress = -1;
     public GlobalVariableManager globalVariables = new GlobalVariableManager();
+    public GameVariableStore variables = new GameVariableStore();
 }

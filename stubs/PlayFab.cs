@@ -1,6 +1,8 @@
-// Stand-in for the game backend (PlayFab): an in-memory player with a recharging ticket balance and items; not the real service.
+// Stand-in for the game backend (PlayFab): a player with a recharging ticket balance and items, kept in a file in the persistent data folder; not the real service.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace PlayFab
@@ -13,10 +15,22 @@ namespace PlayFab
         static int balance;
         static DateTime mark;
         static HashSet<string> items = new HashSet<string>();
-        static PlayFabBackend() { Host.Cleared += Reset; Reset(); }
+        static string SavePath { get { return Path.Combine(Application.persistentDataPath, "backend.txt"); } }
+        // A cleared host is a new start of the program: logged out, the player read back from its file.
+        static PlayFabBackend() { Host.Cleared += Load; Load(); }
 
         public static bool IsLoggedIn { get { return player != null; } }
-        public static void Reset() { player = null; balance = StartingTickets; mark = Now(); items.Clear(); }
+        public static void Reset() { if (File.Exists(SavePath)) File.Delete(SavePath); Load(); }
+        static void Load()
+        {
+            player = null; balance = StartingTickets; mark = Now(); items.Clear();
+            if (!File.Exists(SavePath)) return;
+            var lines = File.ReadAllLines(SavePath);
+            balance = int.Parse(lines[0]);
+            mark = new DateTime(long.Parse(lines[1]), DateTimeKind.Utc);
+            items.UnionWith(lines.Skip(2));
+        }
+        static void Save() { File.WriteAllLines(SavePath, new[] { balance.ToString(), mark.Ticks.ToString() }.Concat(items)); }
         public static void Login(string playerId, Action<bool> onDone) { player = playerId; onDone?.Invoke(true); }
 
         // Adds tickets recharged since the last recharge point; returns seconds to the next.
@@ -32,6 +46,7 @@ namespace PlayFab
         public static void GetTickets(Action<int, int> onDone)
         {
             int s = (int)Math.Ceiling(Recharge());
+            Save();
             onDone?.Invoke(balance, s);
         }
         public static void SubtractTickets(int amount, Action<bool> onDone)
@@ -39,15 +54,17 @@ namespace PlayFab
             Recharge();
             bool ok = balance >= amount;
             if (ok) balance -= amount;
+            Save();
             onDone?.Invoke(ok);
         }
         public static void AddTickets(int amount, Action<int> onDone)
         {
             Recharge();
             balance += amount;
+            Save();
             onDone?.Invoke(balance);
         }
-        public static void GrantItem(string itemId) { items.Add(itemId); }
+        public static void GrantItem(string itemId) { items.Add(itemId); Save(); }
         public static bool HasItem(string itemId) { return items.Contains(itemId); }
     }
 }

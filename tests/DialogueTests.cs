@@ -31,13 +31,27 @@ public class DialogueTests
         Assert.Contains("dialogue_chosen", controller.appEventLogger.logged);
         Assert.Contains("e1c1", controller.saveData.passedChapters);
         Assert.DoesNotContain("Option", Host.Screen());
+        // A replay of the chapter builds its draft anew: the choice keeps its ids.
+        Scene.Tap("1");
+        Scene.Tap("HeaderButton");
+        Scene.Run(0.5f);
+        Scene.Tap("PlayButton");
+        foreach (var line in new[] { "The tomb is open.", "Stay close to me.", "Who goes there?" })
+        {
+            Assert.True(Scene.Until(() => Host.Screen().Contains(line)));
+            Scene.Tap("BubbleButton");
+        }
+        Assert.True(Scene.Until(() => Host.Screen().Contains("Option1")));
+        Scene.Tap("Option1");
+        Assert.True(Scene.Until(() => controller.saveData.choices.Count == 2));
+        Assert.Equal(controller.saveData.choices[0], controller.saveData.choices[1]);
     }
 
     [Fact]
     public void DraftRulesGoToIfVariablesWaitAndEnds()
     {
         Scene.Clear();
-        var game = new RalraniaGameInstance(null, null);
+        var game = new RalraniaGameInstance(null, null, new GameVariableStore());
         Host.Create<RalraniaShot>("Shot");
         GameVariableBank bank = new GameVariableBank { name = "bank" }, other = new GameVariableBank { name = "other" };
         var draft = new NightDraft
@@ -72,8 +86,12 @@ public class DialogueTests
         Scene.Run(3f);
         Assert.Null(ended);
         Assert.DoesNotContain("BubbleButton", Host.Screen());
-        new RalraniaNightDraftPlayer(new NightDraft { nodes = { new NightDraftEndpoint { name = "out" }, Line("after") } }, null, e => ended = e).Play();
-        Scene.Run(1f);
+        // A line without data shows nothing and the draft goes on.
+        Assert.DoesNotContain("[Error]", Scene.Log(() =>
+        {
+            new RalraniaNightDraftPlayer(new NightDraft { nodes = { new NightDraftLine(), new NightDraftEndpoint { name = "out" }, Line("after") } }, null, e => ended = e).Play();
+            Scene.Run(1f);
+        }));
         Assert.Equal("out", ended);
         Assert.DoesNotContain("after", Host.Screen());
     }

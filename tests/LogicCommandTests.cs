@@ -62,7 +62,7 @@ public class LogicCommandTests
     public void VariableCommandsUseTheBankIdsAndGlobals()
     {
         Scene.Clear();
-        var game = new GameInstance();
+        var game = new GameInstance(new GameVariableStore());
         var bank = new GameVariableBank { name = "Bank", entries = { new GameVariableEntry { id = "7", name = "Doors" }, new GameVariableEntry { id = "8", name = "Seen" } } };
         var doors = new IntegerGameVariable { name = "Doors" };
         var seen = new BooleanGameVariable { name = "Seen" };
@@ -169,5 +169,27 @@ public class LogicCommandTests
         Assert.True(playing);
         Assert.True(Scene.Until(() => Host.Screen().Contains("Next: The Curse")));
         Assert.Null(RalraniaGameInstance.current);
+    }
+
+    [Fact]
+    public void VariablesAndTicketsLastAcrossChaptersAndRestartsWithAutoSaveOffHoldingTheEndSave()
+    {
+        var controller = P.Chapter();
+        var bank = new GameVariableBank { name = "Bank", entries = { new GameVariableEntry { id = "7", name = "Doors" }, new GameVariableEntry { id = "8", name = "Seen" } } };
+        var doors = new IntegerGameVariable { name = "Doors" };
+        var seen = new BooleanGameVariable { name = "Seen" };
+        P.Play(P.Script().Add(() => C.SetInteger(bank, doors, 4)).Add(() => C.SetFlag(bank, seen)).Add(() => C.EndChapter()));
+        Assert.True(Scene.Until(() => Host.Screen().Contains("Next: The Curse")));
+        Scene.Tap("2");
+        Scene.Tap("HeaderButton");
+        Assert.True(Scene.Until(() => Host.Screen().Contains("This chapter is a placeholder.")));
+        Assert.Equal("4True", C.GetInteger(bank, doors) + "" + C.GetFlag(bank, seen));
+        P.Play(P.Script().Add(() => C.SetAutoSaveEnabled(false)).Add(() => C.EndChapter()));
+        Assert.True(Scene.Until(() => Host.Screen().Contains("Next: The Escape")));
+        Host.Clear();
+        controller = BootScene.Build(BundleServer.Url);
+        Assert.True(Scene.Until(() => Host.Screen().Contains("Resume: The Curse") && Host.Screen().Contains("Tickets: 1")));
+        Assert.Equal(4, controller.saveData.variables.GetNumber(bank, "7"));
+        Assert.True(controller.saveData.variables.GetState(bank, "8"));
     }
 }

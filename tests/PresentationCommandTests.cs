@@ -80,24 +80,21 @@ public class PresentationCommandTests
         var guide = Host.Create<Speaker>("Guide");
         guide.character = "Guide";
         Host.Create<Speaker>("Stranger").character = "Stranger";
-        var output = new System.IO.StringWriter();
-        System.Console.SetOut(output);
-        Play(Script()
+        string output = Scene.Log(() => Play(Script()
             .Add(() => C.SetShotBackground(sky))
             .Add(() => C.SetupShot(ScriptableObject.CreateInstance<RalraniaShotProperties>()))
             .Add(m => C.ShowCharacterBustShot())
             .Add(m => C.ShowJournalShot(drawing, false, true))
             .Add(() => C.SetForegroundCharacter("Guide"))
             .Add(() => C.SetForegroundCharacter("Nobody"))
-            .Add(m => C.AnimateCharacter("Nobody", "Face", "Smile")));
-        System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+            .Add(m => C.AnimateCharacter("Nobody", "Face", "Smile"))));
         Assert.Same(sky, shot.Background.sprite);
         Assert.False(game.shotManager.Get("527758623").Fog.activeSelf);
         Assert.Same(JournalCamera.Instance.TitlePage, game.shotManager.currentShot);
         Assert.Same(drawing, JournalCamera.Instance.TitlePage.Background.sprite);
         Assert.Same(guide, Object.FindObjectsOfType<Speaker>().Last());
         Assert.Null(GameObject.Find("Speaker Nobody"));
-        Assert.Contains("[Error] AnimateCharacter: Could not find character with ID: Nobody", output.ToString());
+        Assert.Contains("[Error] AnimateCharacter: Could not find character with ID: Nobody", output);
         Play(Script().Add(m => C.ShowJournalShot(sky, false)));
         Assert.Same(sky, JournalCamera.Instance.Page.Background.sprite);
         Assert.Same(JournalCamera.Instance.Page, game.shotManager.currentShot);

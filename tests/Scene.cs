@@ -14,9 +14,9 @@ public static class Scene
     public static void Clear()
     {
         Host.Clear();
-        PlayFab.PlayFabBackend.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Application.persistentDataPath);
+        PlayFab.PlayFabBackend.Reset();
         NightTools.AssetBundleManagement.AssetBundleManifestSingleton.instance.OdrUrl = BundleServer.Start();
     }
 
@@ -58,6 +58,25 @@ public static class Scene
     {
         Assert(Host.Tap(name), "nothing to tap: " + name + "\n" + Host.Screen());
         Host.Step(Frame);
+    }
+
+    /// <summary>
+    /// What the console shows while `run` runs.
+    /// </summary>
+    public static string Log(Action run)
+    {
+        var console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     static void Assert(bool condition, string message)

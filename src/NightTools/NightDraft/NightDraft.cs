@@ -17,6 +17,30 @@ namespace NightTools.NightDraft
             return Find(this.nodes, n => n.id == id);
         }
 
+        /// <summary>Numbers the nodes whose id is not set by their place in node order: each after its parent, a choice's options after the choice.</summary>
+        internal static int NumberNodes(IEnumerable<NightDraftNode> list, int last)
+        {
+            foreach (var node in list)
+            {
+                last++;
+                if (node.id == 0)
+                {
+                    node.id = last;
+                }
+                var choice = node as NightDraftChoice;
+                if (choice != null)
+                {
+                    last = NumberNodes(choice.choices, last);
+                    continue;
+                }
+                foreach (var inner in node.Lists())
+                {
+                    last = NumberNodes(inner, last);
+                }
+            }
+            return last;
+        }
+
         public GameVariableBank GetVariableBankDependency(string bankID)
         {
             GameVariableBank bank;

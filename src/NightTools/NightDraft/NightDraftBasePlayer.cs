@@ -21,6 +21,7 @@ namespace NightTools.NightDraft
         protected NightDraftBasePlayer(NightDraft nDraft, NightDraftDirector director, Action<string> onEnd)
         {
             this.draft = nDraft;
+            NightDraft.NumberNodes(nDraft.nodes, 0);
             this._onEnd = onEnd;
         }
 

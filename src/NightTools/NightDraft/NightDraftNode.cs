@@ -4,10 +4,8 @@ namespace NightTools.NightDraft
 {
     public abstract class NightDraftNode
     {
-        private static int _lastID;
-
-        /// <summary>Unique by default; may be set.</summary>
-        public int id = ++_lastID;
+        /// <summary>Numbered by its draft in node order unless set.</summary>
+        public int id;
         /// <summary>The tag a NightDraftGoTo jumps to.</summary>
         public string label;
         public List<NightDraftNode> children = new List<NightDraftNode>();

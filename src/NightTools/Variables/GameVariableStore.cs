@@ -3,11 +3,11 @@ using System.Collections.Generic;
 namespace NightTools.Variables
 {
     /// <summary>
-    /// The values of a game instance's variables, keyed by bank and entry id. A flag is stored as 1 or 0.
+    /// The values of the game's variables, keyed by bank and entry id; the save keeps them. A flag is stored as 1 or 0.
     /// </summary>
     public class GameVariableStore
     {
-        private readonly Dictionary<string, int> _numbers = new Dictionary<string, int>();
+        public Dictionary<string, int> numbers = new Dictionary<string, int>();
 
         public bool GetState(GameVariableBank bank, string variableID)
         {
@@ -22,13 +22,13 @@ namespace NightTools.Variables
         public int GetNumber(GameVariableBank bank, string variableID)
         {
             int value;
-            this._numbers.TryGetValue(bank.name + "." + variableID, out value);
+            this.numbers.TryGetValue(bank.name + "." + variableID, out value);
             return value;
         }
 
         public void SetNumber(GameVariableBank bank, string variableID, int value)
         {
-            this._numbers[bank.name + "." + variableID] = value;
+            this.numbers[bank.name + "." + variableID] = value;
         }
     }
 }

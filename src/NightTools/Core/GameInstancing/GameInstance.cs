@@ -3,7 +3,7 @@ using NightTools.Variables;
 namespace NightTools.Core.GameInstancing
 {
     /// <summary>
-    /// One played chapter; the newest instance is the current one.
+    /// One played chapter, on the variables it is handed; the newest instance is the current one.
     /// </summary>
     public class GameInstance
     {
@@ -11,9 +11,9 @@ namespace NightTools.Core.GameInstancing
 
         public GameVariableStore variables { get; private set; }
 
-        public GameInstance()
+        public GameInstance(GameVariableStore variables)
         {
-            this.variables = new GameVariableStore();
+            this.variables = variables;
             current = this;
         }
     }
