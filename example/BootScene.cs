@@ -60,14 +60,21 @@ public static class BootScene
         panelCamera.tag = "PanelCamera";
         Resources.Register("PanelCamera", panelCamera);
         Resources.Register("Achievement UI Canvas", Host.CreatePrefab<RalraniaAchievementMessage>("Achievement UI Canvas").gameObject);
-        var bust = Host.CreatePrefab<RalraniaCharacterShot>("527758623");
+        var bust = Shot(Host.CreatePrefab<RalraniaCharacterShot>("527758623"));
         bust.gameObject.AddComponent<Animator>();
         Resources.Register("527758623", bust.gameObject);
         var titleCard = Host.CreatePrefab<TitleCard>("TitleCard");
-        titleCard.gameObject.AddComponent<RalraniaShot>();
+        var titleShot = titleCard.gameObject.AddComponent<RalraniaShot>();
+        Host.Fill(titleShot);
+        Shot(titleShot);
         titleCard.gameObject.AddComponent<Animator>();
         Resources.Register("TitleCard", titleCard.gameObject);
-        SceneManager.Register("JournalScene", () => Host.Create<JournalCamera>("JournalCamera"));
+        SceneManager.Register("JournalScene", () =>
+        {
+            var journal = Host.Create<JournalCamera>("JournalCamera");
+            Shot(journal.Page);
+            Shot(journal.TitlePage);
+        });
         foreach (var chapter in Enum.GetNames(typeof(AssetBundles)).Where(name => Regex.IsMatch(name, @"^e\dc\d$")))
         {
             SceneManager.Register(chapter, () => BuildChapterScene(chapter == "e1c1" ? FirstChapterDraft() : ShortDraft(chapter)));
@@ -76,9 +83,21 @@ public static class BootScene
 
     static void BuildChapterScene(NightDraft draft)
     {
-        Host.Create<RalraniaShot>("Shot");
+        Shot(Host.Create<RalraniaShot>("Shot"));
         Host.Create<ProgressBehaviour>("Progress");
         Host.Create<RalraniaNightDraftPlayerBehaviour>("Draft").draft = draft;
+    }
+
+    /// <summary>
+    /// A shot as its prefab holds it: the bubble's parts under the bubble, so that hiding the bubble hides them.
+    /// </summary>
+    public static T Shot<T>(T shot) where T : RalraniaShot
+    {
+        foreach (Component part in new Component[] { shot.BubbleCharacter, shot.BubbleText, shot.BubbleButton })
+        {
+            part.transform.SetParent(shot.Bubble.transform, false);
+        }
+        return shot;
     }
 
     static NightDraft FirstChapterDraft()

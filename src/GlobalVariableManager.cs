@@ -9,7 +9,14 @@ public class GlobalVariableManager
 
     public static GlobalVariableManager main
     {
-        get { return _main ?? (_main = new GlobalVariableManager()); }
+        get
+        {
+            if (_main == null)
+            {
+                _main = new GlobalVariableManager();
+            }
+            return _main;
+        }
         set { _main = value; }
     }
 

@@ -82,10 +82,7 @@ public class RalraniaGameInstance : GameInstance
 
     public IEnumerator LoadJournalScene()
     {
-        if (!SceneManager.GetSceneByName("JournalScene").isLoaded)
-        {
-            yield return SceneManager.LoadSceneAsync("JournalScene", LoadSceneMode.Additive);
-        }
+        yield return SceneManager.LoadSceneAsync("JournalScene", LoadSceneMode.Additive);
     }
 
     public void SetBackgroundSprite(Sprite sprite, bool fade)

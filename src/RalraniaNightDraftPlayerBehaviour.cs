@@ -8,14 +8,10 @@ using UnityEngine;
 public class RalraniaNightDraftPlayerBehaviour : MonoBehaviour
 {
     public NightDraft draft;
-    public bool playOnStart = true;
 
     private void Start()
     {
-        if (this.playOnStart)
-        {
-            this.Run();
-        }
+        this.Run();
     }
 
     public void Run()

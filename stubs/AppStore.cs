@@ -11,7 +11,6 @@ namespace AppStore
         static bool pay;
         static AppStoreStandIn() { Host.Cleared += () => pay = false; }
 
-        public static IList<string> Products { get { return products; } }
         public static void Initialize(IEnumerable<string> productIds)
         {
             foreach (var id in productIds) if (!products.Contains(id)) products.Add(id);

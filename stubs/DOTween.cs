@@ -121,7 +121,6 @@ namespace DG.Tweening
             });
         }
         public static Tweener DOColor(this Image i, Color c, float d) { return C(i, x => c, d); }
-        public static Tweener DOFade(this Graphic g, float a, float d) { return C(g, x => new Color(x.r, x.g, x.b, a), d); }
     }
 
     public static class TweenSettingsExtensions

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 	}
 
 	public struct Quaternion
@@ -35,8 +33,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 	}
 
 	public static class Mathf
@@ -48,16 +44,14 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static bool Approximately(float a, float b) { return Math.Abs(a - b) <= 1e-6f * Math.Max(1, Math.Max(Math.Abs(a), Math.Abs(b))); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
 	}
 
 	public static class Time
 	{
-		internal static double clock, uclock;
+		internal static double clock;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get { return (float)clock; } }
-		public static float unscaledTime { get { return (float)uclock; } }
 		public static float timeScale { get; set; } = 1;
 	}
 
@@ -90,7 +84,6 @@ namespace UnityEngine
 		internal static Dictionary<string, Object> reg = new Dictionary<string, Object>();
 		public static void Register(string name, Object asset) { reg[name] = asset; }
 		public static Object Load(string path) { Object o; return reg.TryGetValue(path, out o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public static class Shader
@@ -99,7 +92,6 @@ namespace UnityEngine
 		internal static Dictionary<string, float> floats = new Dictionary<string, float>();
 		public static void SetGlobalColor(string name, Color value) { colors[name] = value; }
 		public static void SetGlobalFloat(string name, float value) { floats[name] = value; }
-		public static Color GetGlobalColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
 		public static float GetGlobalFloat(string name) { float f; floats.TryGetValue(name, out f); return f; }
 	}
 
@@ -121,7 +113,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public abstract class PropertyAttribute : Attribute { }
 	public sealed class SerializeField : Attribute { }
-	public sealed class HideInInspector : Attribute { }
 	public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 	public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
@@ -151,7 +142,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 	}
 
 	// Real HTTP GET in the background; header names upper-cased as the legacy WWW gives them.
@@ -186,7 +176,6 @@ namespace UnityEngine
 
 	public class Sprite : Object { }
 	public class Material : Object { }
-	public class Texture : Object { }
 
 	public class ScriptableObject : Object
 	{

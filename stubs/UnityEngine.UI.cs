@@ -21,8 +21,6 @@ namespace UnityEngine.Events
 	{
 		UnityAction a;
 		public void AddListener(UnityAction call) { a += call; }
-		public void RemoveListener(UnityAction call) { a -= call; }
-		public void RemoveAllListeners() { a = null; }
 		public void Invoke() { if (a != null) a(); }
 	}
 
@@ -30,8 +28,6 @@ namespace UnityEngine.Events
 	{
 		UnityAction<T0> a;
 		public void AddListener(UnityAction<T0> call) { a += call; }
-		public void RemoveListener(UnityAction<T0> call) { a -= call; }
-		public void RemoveAllListeners() { a = null; }
 		public void Invoke(T0 arg0) { if (a != null) a(arg0); }
 	}
 }
@@ -92,8 +88,7 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixerSnapshot : Object
 	{
-		public static AudioMixerSnapshot current;
-		public void TransitionTo(float timeToReach) { current = this; }
+		public void TransitionTo(float timeToReach) { }
 	}
 
 	public class AudioMixerGroup : Object { }

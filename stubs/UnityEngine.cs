@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
 		public static Object Instantiate(Object original) { return Host.Clone(original); }
 		public static void Destroy(Object obj) { if (obj) Host.doomed.Add(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 		public static T FindObjectOfType<T>() where T : Object { return Host.Live().SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Host.Live().SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().ToArray(); }
 	}
@@ -65,7 +64,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() { return comps.OfType<T>().FirstOrDefault(); }
 		public T GetComponentInChildren<T>() { return Sub(false).SelectMany(g => g.comps).OfType<T>().FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Sub(includeInactive).SelectMany(g => g.comps).OfType<T>().ToArray(); }
 		internal IEnumerable<GameObject> Sub(bool all)
 		{
 			if (!all && !self) yield break;
@@ -96,8 +94,6 @@ namespace UnityEngine
 		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
-		public int childCount { get { return kids.Count; } }
-		public Transform GetChild(int index) { return kids[index]; }
 		public void SetAsLastSibling() { SetParent(par, false); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -134,8 +130,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.Start(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { Host.Stop(this); }
 	}
 
 	public class YieldInstruction { }
@@ -375,7 +369,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.clock += Time.deltaTime;
-			Time.uclock += seconds;
 			Input.down = Input.pend;
 			Input.pend = false;
 			var todo = next.ToArray();
@@ -408,13 +401,12 @@ namespace UnityEngine
 			SceneManagement.SceneManager.builds.Clear();
 			SceneManagement.SceneManager.loaded.Clear();
 			Time.timeScale = 1;
-			Time.clock = Time.uclock = 0;
+			Time.clock = 0;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			quitRequested = Input.down = Input.pend = false;
 			Shader.colors.Clear();
 			Shader.floats.Clear();
 			Social.reported.Clear();
-			Audio.AudioMixerSnapshot.current = null;
 			if (Cleared != null) Cleared();
 		}
 
@@ -448,7 +440,7 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					string n = f.Name;
 					if (!Saved(f) || f.GetValue(c) != null) continue;
-					if (ft == typeof(Sprite) || ft == typeof(Material) || ft == typeof(AudioClip) || ft == typeof(Texture))
+					if (ft == typeof(Sprite) || ft == typeof(Material) || ft == typeof(AudioClip))
 					{
 						var o = (Object)Activator.CreateInstance(ft, true);
 						o.name = n;

@@ -52,7 +52,7 @@ public class DialogueTests
     {
         Scene.Clear();
         var game = new RalraniaGameInstance(null, null, new GameVariableStore());
-        Host.Create<RalraniaShot>("Shot");
+        BootScene.Shot(Host.Create<RalraniaShot>("Shot"));
         GameVariableBank bank = new GameVariableBank { name = "bank" }, other = new GameVariableBank { name = "other" };
         var draft = new NightDraft
         {

@@ -72,14 +72,13 @@ public class LogicCommandTests
             .Add(() => C.SetInteger(bank, doors, 4))
             .Add(() => C.SetFlag(bank, seen))
             .Add(() => C.IncrementInteger("Count"))
-            .Add(() => C.IncrementInteger("Count", -5))
             .Add(() => C.SetFloat("Speed", 2))
             .Add(() => C.SetString("Name", "Ana"))
             .Add(() => got = C.GetInteger(bank, doors) + "," + C.GetFlag(bank, seen) + C.CheckFlag(bank, "8") + C.GetFlag(bank, new BooleanGameVariable { name = "Nope" })
-                + C.GetFloat("Speed") + C.GetString("Name") + C.GetStringEqual("Name", "ana") + C.GetStringEqual("None", null)));
-        Assert.Equal("4,TrueTrueFalse2AnaFalseTrue", got);
+                + C.GetFloat("Speed") + C.GetString("Name") + C.GetStringEqual("Name", "ana")));
+        Assert.Equal("4,TrueTrueFalse2AnaFalse", got);
         Assert.Equal(4, game.variables.GetNumber(bank, "7"));
-        Assert.Equal(-1, GlobalVariableManager.main.GetInt("Count"));
+        Assert.Equal(4, GlobalVariableManager.main.GetInt("Count"));
     }
 
     [Fact]

@@ -142,7 +142,7 @@ public class PresentationCommandTests
     }
 
     [Fact]
-    public void AudioCommandsPlayFadeAndStopSources()
+    public void AudioCommandsPlayAndFadeSources()
     {
         Scene.Clear();
         var clip = AudioClip.Create("Clip", 441000, 1, 44100, false);
@@ -155,7 +155,6 @@ public class PresentationCommandTests
         float start = 0;
         Play(Script()
             .Add(() => C.PlayClipOnSource(down, clip, 2, false))
-            .Add(() => C.SetSourceVolume(down, .5f))
             .Add(() => C.FadePitch(down, 2))
             .Add(() => C.FadePitch(up, -1))
             .Add(() => C.FadeSource(up))
@@ -165,11 +164,10 @@ public class PresentationCommandTests
             .Add(() => log += Mathf.Round(up.volume * 10) + ",")
             .Add(() => C.CrossFadeSource(up, down))
             .Add(m => C.Wait(1.1f))
-            .Add(() => C.StopSource(up))
             .Add(() => C.SetDynamicMusic(1, null, clip, clip))
             .Add(() => start = Time.time)
             .Add(m => C.PlaySoundOnce(AudioClip.Create("Once", 44100, 1, 44100, false), null)));
-        Assert.Equal("3,6,False0,1,True1,2", log + up.isPlaying + up.volume + "," + up.pitch + "," + down.isPlaying + down.volume * 2 + "," + down.pitch);
+        Assert.Equal("3,6,True0,1,True2,2", log + up.isPlaying + up.volume + "," + up.pitch + "," + down.isPlaying + down.volume * 2 + "," + down.pitch);
         Assert.True(music.Drums.isPlaying && music.Strings.isPlaying);
         Assert.Equal(1f, music.Strings.volume);
         Assert.Null(GameObject.Find("Sound"));

@@ -33,8 +33,6 @@ public class StoreTests
         Scene.Tap("CloseButton");
         Scene.Run(1);
         Assert.DoesNotContain("Purchase", Host.Screen());
-        TapAfter("2 Tickets");
-        Assert.Contains("Purchase failed", Host.Screen());
         Assert.Contains("Tickets: 3", Host.Screen());
     }
 

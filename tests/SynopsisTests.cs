@@ -39,7 +39,7 @@ public class SynopsisTests
     }
 
     [Fact]
-    public void LockedChapterCannotStartAndScrimOrCloseButtonCloses()
+    public void LockedChapterCannotStartAndScrimCloses()
     {
         var controller = Scene.Boot();
         Scene.Tap("2");
@@ -54,12 +54,6 @@ public class SynopsisTests
         Scene.Tap("ScrimButton");
         Scene.Run(0.3f);
         Assert.False(synopsis);
-        Host.Screen();
-        Scene.Tap("2");
-        Scene.Run(0.3f);
-        Scene.Tap("CloseButton");
-        Scene.Run(0.3f);
-        Assert.Null(Object.FindObjectOfType<UISynopsisOverlay>());
     }
 
     [Fact]

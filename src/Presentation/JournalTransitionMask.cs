@@ -9,27 +9,23 @@ public class JournalTransitionMask : MonoBehaviour
 {
     public float duration = 0.3f;
 
-    public bool IsShown { get; private set; }
-
     public void Show(Action onComplete)
     {
-        StartCoroutine(Animate(true, onComplete));
+        StartCoroutine(Animate(onComplete));
     }
 
     public void ShowImmediate()
     {
-        IsShown = true;
     }
 
     public void Hide(Action onComplete)
     {
-        StartCoroutine(Animate(false, onComplete));
+        StartCoroutine(Animate(onComplete));
     }
 
-    IEnumerator Animate(bool show, Action onComplete)
+    IEnumerator Animate(Action onComplete)
     {
         yield return new WaitForSeconds(duration);
-        IsShown = show;
         onComplete();
     }
 }

@@ -26,11 +26,6 @@ public class RalraniaShot : MonoBehaviour
         {
             return;
         }
-        // The bubble's parts are gathered under it so that hiding it hides them.
-        foreach (Component part in new Component[] { this.BubbleCharacter, this.BubbleText, this.BubbleButton })
-        {
-            part.transform.SetParent(this.Bubble.transform, false);
-        }
         this.BubbleButton.onClick.AddListener(this.OnBubbleTapped);
         this.Bubble.SetActive(false);
     }

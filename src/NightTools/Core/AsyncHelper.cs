@@ -18,7 +18,7 @@ namespace NightTools.Core
 
         public static Coroutine StartCoroutine(IEnumerator routine, string hostID = null)
         {
-            string id = hostID ?? "AsyncHelper";
+            string id = hostID == null ? "AsyncHelper" : hostID;
             CoroutineHost host;
             // A host destroyed with its scene compares equal to null and is made again.
             if (!hosts.TryGetValue(id, out host) || host == null)

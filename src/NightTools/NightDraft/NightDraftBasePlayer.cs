@@ -88,9 +88,9 @@ namespace NightTools.NightDraft
         protected void PushIfObject(NightDraftIf ifObject)
         {
             var reference = ifObject.variableReference;
-            var bank = this.draft.GetVariableBankDependency(reference.bankID) ?? this.draft.variableBank;
-            bool state = GameInstance.current.variables.GetState(bank, reference.variableID);
-            this.Push(state == ifObject.expected ? ifObject.children : ifObject.elseChildren);
+            var bank = this.draft.GetVariableBankDependency(reference.bankID);
+            bool state = GameInstance.current.variables.GetState(bank == null ? this.draft.variableBank : bank, reference.variableID);
+            this.Push(state ? ifObject.children : ifObject.elseChildren);
         }
 
         private void Push(List<NightDraftNode> nodes)
@@ -104,7 +104,7 @@ namespace NightTools.NightDraft
         protected void End(NightDraftEndpoint endpoint)
         {
             this._ended = true;
-            this._onEnd?.Invoke(endpoint.name);
+            ActionHelper.FireAction(this._onEnd, endpoint.name);
         }
     }
 }

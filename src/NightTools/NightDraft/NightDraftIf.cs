@@ -2,11 +2,10 @@ using System.Collections.Generic;
 
 namespace NightTools.NightDraft
 {
-    /// <summary>Plays children when the flag equals expected, else elseChildren.</summary>
+    /// <summary>Plays children when the flag is set, else elseChildren.</summary>
     public class NightDraftIf : NightDraftNode
     {
         public NightDraftVariableReference variableReference;
-        public bool expected = true;
         public List<NightDraftNode> elseChildren = new List<NightDraftNode>();
 
         internal override IEnumerable<List<NightDraftNode>> Lists()

@@ -19,11 +19,6 @@ namespace NightTools.Progression
             this.UpdateActiveNode();
         }
 
-        public ProgressNode GetNode(string id)
-        {
-            return new ProgressNode(id);
-        }
-
         public void PassNode(ProgressNode node)
         {
             if (!this.passed.Contains(node.id))

@@ -7,11 +7,8 @@ namespace NightTools.NightDraft.Interactive
 
         public void Select(int index)
         {
-            if (!this.wasSelected)
-            {
-                this.selectedIndex = index;
-                this.wasSelected = true;
-            }
+            this.selectedIndex = index;
+            this.wasSelected = true;
         }
     }
 }
