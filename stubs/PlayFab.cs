@@ -39,14 +39,13 @@ namespace PlayFab
             var now = Now();
             if (balance >= TicketCap) { mark = now; return 0; }
             int n = (int)((now - mark).TotalSeconds / RechargeSeconds);
-            if (n > 0) { balance = Math.Min(TicketCap, balance + n); mark = mark.AddSeconds(n * (double)RechargeSeconds); }
+            if (n > 0) { balance = Math.Min(TicketCap, balance + n); mark = mark.AddSeconds(n * (double)RechargeSeconds); Save(); }
             if (balance >= TicketCap) { mark = now; return 0; }
             return RechargeSeconds - (now - mark).TotalSeconds;
         }
         public static void GetTickets(Action<int, int> onDone)
         {
             int s = (int)Math.Ceiling(Recharge());
-            Save();
             onDone?.Invoke(balance, s);
         }
         public static void SubtractTickets(int amount, Action<bool> onDone)
