@@ -58,14 +58,16 @@ public class LogicCommandTests
         Assert.False(lines.isBusy);
     }
 
+    // A bank whose entries Doors and Seen have the ids 7 and 8.
+    static readonly GameVariableBank bank = new GameVariableBank { name = "Bank", entries = { new GameVariableEntry { id = "7", name = "Doors" }, new GameVariableEntry { id = "8", name = "Seen" } } };
+    static readonly IntegerGameVariable doors = new IntegerGameVariable { name = "Doors" };
+    static readonly BooleanGameVariable seen = new BooleanGameVariable { name = "Seen" };
+
     [Fact]
     public void VariableCommandsUseTheBankIdsAndGlobals()
     {
         Scene.Clear();
         var game = new GameInstance(new GameVariableStore());
-        var bank = new GameVariableBank { name = "Bank", entries = { new GameVariableEntry { id = "7", name = "Doors" }, new GameVariableEntry { id = "8", name = "Seen" } } };
-        var doors = new IntegerGameVariable { name = "Doors" };
-        var seen = new BooleanGameVariable { name = "Seen" };
         GlobalVariableManager.main.SetInt("Count", 3);
         string got = null;
         P.Play(P.Script()
@@ -174,9 +176,6 @@ public class LogicCommandTests
     public void VariablesAndTicketsLastAcrossChaptersAndRestartsWithAutoSaveOffHoldingTheEndSave()
     {
         var controller = P.Chapter();
-        var bank = new GameVariableBank { name = "Bank", entries = { new GameVariableEntry { id = "7", name = "Doors" }, new GameVariableEntry { id = "8", name = "Seen" } } };
-        var doors = new IntegerGameVariable { name = "Doors" };
-        var seen = new BooleanGameVariable { name = "Seen" };
         P.Play(P.Script().Add(() => C.SetInteger(bank, doors, 4)).Add(() => C.SetFlag(bank, seen)).Add(() => C.EndChapter()));
         Assert.True(Scene.Until(() => Host.Screen().Contains("Next: The Curse")));
         Scene.Tap("2");
