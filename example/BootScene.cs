@@ -74,6 +74,7 @@ public static class BootScene
             var journal = Host.Create<JournalCamera>("JournalCamera");
             Shot(journal.Page);
             Shot(journal.TitlePage);
+            journal.TransitionMask.gameObject.SetActive(false);
         });
         foreach (var chapter in Enum.GetNames(typeof(AssetBundles)).Where(name => Regex.IsMatch(name, @"^e\dc\d$")))
         {

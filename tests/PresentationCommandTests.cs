@@ -92,12 +92,24 @@ public class PresentationCommandTests
         Assert.False(game.shotManager.Get("527758623").Fog.activeSelf);
         Assert.Same(JournalCamera.Instance.TitlePage, game.shotManager.currentShot);
         Assert.Same(drawing, JournalCamera.Instance.TitlePage.Background.sprite);
+        var mask = JournalCamera.Instance.TransitionMask.gameObject;
+        Assert.True(mask.activeSelf);
         Assert.Same(guide, Object.FindObjectsOfType<Speaker>().Last());
         Assert.Null(GameObject.Find("Speaker Nobody"));
         Assert.Contains("[Error] AnimateCharacter: Could not find character with ID: Nobody", output);
-        Play(Script().Add(m => C.ShowJournalShot(sky, false)));
+        bool shown = true;
+        Play(Script()
+            .Add(m => C.UnloadJournalScene())
+            .Add(m => C.UnloadJournalScene())
+            .Add(() => shown = mask.activeSelf || JournalCamera.Instance.IsCameraEnabled)
+            .Add(m => C.ShowJournalShot(sky)));
+        Assert.False(shown);
+        Assert.True(mask.activeSelf);
         Assert.Same(sky, JournalCamera.Instance.Page.Background.sprite);
         Assert.Same(JournalCamera.Instance.Page, game.shotManager.currentShot);
+        Host.Create<RalraniaEnvironmentRig>("Environment");
+        Play(Script().Add(() => C.ShowEnvironment(null)));
+        Assert.True(Scene.Until(() => !mask.activeSelf && !JournalCamera.Instance.IsCameraEnabled));
     }
 
     [Fact]

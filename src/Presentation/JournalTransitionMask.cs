@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using NightTools.Core;
 using UnityEngine;
 
 /// <summary>
@@ -11,16 +12,19 @@ public class JournalTransitionMask : MonoBehaviour
 
     public void Show(Action onComplete)
     {
+        gameObject.SetActive(true);
         StartCoroutine(Animate(onComplete));
     }
 
     public void ShowImmediate()
     {
+        gameObject.SetActive(true);
     }
 
     public void Hide(Action onComplete)
     {
-        StartCoroutine(Animate(onComplete));
+        // The wait runs on the game's host, so a mask that is already hidden still calls back.
+        AsyncHelper.StartCoroutine(Animate(() => { gameObject.SetActive(false); onComplete(); }), "game");
     }
 
     IEnumerator Animate(Action onComplete)
