@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine.UI;
 
@@ -128,7 +129,7 @@ public class IncorrectDateTest : MonoBehaviour
             // skipped.
             if (possibleDate.Contains("GMT"))
             {
-                if (DateTime.TryParse(possibleDate, out date))
+                if (DateTime.TryParse(possibleDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 {
                     return true;
                 }

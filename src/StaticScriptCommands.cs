@@ -798,6 +798,7 @@ public static class StaticScriptCommands
             return;
         }
 
+        animator.SetInteger("AnimIndex", animIndex);
         animator.SetTrigger(trigger);
     }
 

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using Ralrania;
 using UnityEngine;
@@ -88,8 +89,11 @@ v.serve_forever()";
         using (var server = Process.Start(info))
         {
             url = "http://127.0.0.1:" + server.StandardOutput.ReadLine() + "/";
+            var culture = CultureInfo.CurrentCulture;
             try
             {
+                // A device culture with another calendar still reads the server's English date.
+                CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
                 var late = Check(url + "nogmt", url + "late");
                 Assert.True(Scene.Until(() => late.IncorrectDateMessage.activeSelf));
                 Assert.False(late.CorrectDateMessage.activeSelf);
@@ -97,6 +101,7 @@ v.serve_forever()";
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 server.Kill();
                 server.WaitForExit();
             }

@@ -53,6 +53,13 @@ namespace Ralrania
             RalraniaGameReloader.OnReloadGameManager += this.OnReload;
         }
 
+        private void OnDestroy()
+        {
+            RalraniaGameReloader.OnSoftReload -= this.OnReload;
+            RalraniaGameReloader.OnHardReload -= this.OnReload;
+            RalraniaGameReloader.OnReloadGameManager -= this.OnReload;
+        }
+
         private void Start()
         {
             // This overwrites any URL given to SetUrl before Start ran.
